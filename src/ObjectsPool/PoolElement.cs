@@ -1,0 +1,53 @@
+using UnityEngine;
+
+// ReSharper disable once CheckNamespace
+namespace ObjectsPool
+{
+    /// <summary>
+    /// Marker on each pooled clone; deactivating the object by any means sends it back to its pool.
+    /// </summary>
+    public class PoolElement : MonoBehaviour
+    {
+        public GameObject Original;
+        internal bool IsInPool { get; set; }
+
+        private bool isDisposed;
+
+        protected virtual void OnDisable()
+        {
+            ReturnToThePool();
+        }
+
+        /// <summary>
+        /// Disposed elements no longer return, so destroying or quitting does not push dead objects
+        /// onto a stack.
+        /// </summary>
+        protected virtual void OnDestroy()
+        {
+            isDisposed = true;
+        }
+
+        protected virtual void OnApplicationQuit()
+        {
+            isDisposed = true;
+        }
+
+        public void ReturnToThePool()
+        {
+            if (isDisposed || IsInPool)
+            {
+                return;
+            }
+
+            ObjectPool.ReturnPoolElement(this);
+        }
+
+        /// <summary>
+        /// Flags only; the GameObject itself is not destroyed.
+        /// </summary>
+        public void Destroy()
+        {
+            isDisposed = true;
+        }
+    }
+}
