@@ -40,9 +40,9 @@ public class StarsActivation : MonoBehaviour
             starsAnimator.SetTrigger("Bloat");
             // The third star plays the all-stars sound instead of the tick.
             if (i != 3)
-                Altevel.GamePlaySounds.Instance.PlayStarTick();
+                GamePlaySounds.Instance.PlayStarTick();
             else
-                Altevel.GamePlaySounds.Instance.PlayAllStartsCollected();
+                GamePlaySounds.Instance.PlayAllStartsCollected();
             yield return StartCoroutine(WaitForRealSeconds(timeStep));
         }
         yield return null;

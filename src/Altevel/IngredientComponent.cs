@@ -27,5 +27,16 @@ namespace Altevel
                 Singleton<GameController>.Instance.Check(type);
             }
         }
+
+        /// <summary>
+        /// The key clicks the button as a tap does, under the same lock.
+        /// </summary>
+        private void Update()
+        {
+            if (Input.GetKeyDown(key))
+            {
+                Click();
+            }
+        }
     }
 }

@@ -19,7 +19,7 @@ namespace Altevel
         /// </summary>
         IEnumerator Start()
         {
-            async = SceneManager.LoadSceneAsync(3);
+            async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(3);
             async.allowSceneActivation = false;
 
             yield return async;

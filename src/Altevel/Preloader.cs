@@ -8,7 +8,7 @@ namespace Altevel
         private void Start()
         {
             // The scene at build index 1 is the menu.
-            SceneManager.LoadSceneAsync( 1 );
+            UnityEngine.SceneManagement.SceneManager.LoadSceneAsync( 1 );
         }
     }
 }
