@@ -78,6 +78,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             loads.Clear();
             nextFrame.Clear();
+            resources.Clear();
             Printed.Clear();
             pendingScene = ActiveScene = -1;
             scaledTime = unscaledTime = 0;

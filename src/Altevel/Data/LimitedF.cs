@@ -14,8 +14,7 @@ namespace Altevel.Data
 
 		public LimitedF(float min, float max, float value)
 		{
-			this.Min = min;
-			this.Max = max;
+			SetMinMax(min, max);
 			// Value is set last, so it is clamped into the bounds that were just set.
 			this.Value = value;
 		}

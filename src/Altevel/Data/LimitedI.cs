@@ -14,8 +14,7 @@ namespace Altevel.Data
 
 		public LimitedI(int min, int max, int value)
 		{
-			this.Min = min;
-			this.Max = max;
+			SetMinMax(min, max);
 			this.Value = value;
 		}
 

@@ -94,14 +94,12 @@ namespace Altevel.Data
 
         public virtual void From(Range<T> other)
         {
-            Min = other.Min;
-            Max = other.Max;
+            SetMinMax(other.Min, other.Max);
         }
 
         public virtual void To(Range<T> other)
         {
-            other.Min = Min;
-            other.Max = Max;
+            other.SetMinMax(Min, Max);
         }
 
         public override string ToString()
