@@ -139,13 +139,14 @@ namespace UnityEngine
                 Frame();
         }
 
-        /// <summary>Sends OnApplicationQuit and saves PlayerPrefs; the run ends.</summary>
+        /// <summary>Sends OnApplicationQuit, destroys every object and saves PlayerPrefs; the run ends.</summary>
         public static void Quit()
         {
             if (!IsRunning)
                 return;
             foreach (var behaviour in Live())
                 Message(behaviour, "OnApplicationQuit", out _);
+            Kill(roots.ToList());
             PlayerPrefs.Save();
             IsRunning = false;
         }

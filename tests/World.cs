@@ -23,5 +23,25 @@ namespace Tests
         {
             return Engine.Printed.Any(line => line.Contains(text));
         }
+
+        /// <summary>Opens a scene of the start, as `dotnet run --project example -- N` does.</summary>
+        protected static void Open(int scene)
+        {
+            Example.Scenes.Register();
+            Engine.Open(scene);
+            Example.Player.Show();
+        }
+
+        /// <summary>Types one command of the start (tap, key, wait, gui, menu), which must be known.</summary>
+        protected static void Do(string command)
+        {
+            Assert.True(Example.Player.Do(command), command);
+        }
+
+        /// <summary>Whether a line of the screen contains the text.</summary>
+        protected static bool Shows(string text)
+        {
+            return Example.Player.ScreenLines().Any(line => line.Contains(text));
+        }
     }
 }
