@@ -82,7 +82,9 @@ namespace UnityEngine
             Printed.Clear();
             pendingScene = ActiveScene = -1;
             scaledTime = unscaledTime = 0;
-            timeScale = 1;
+            timeScale = AudioListener.volume = 1;
+            pressedKey = KeyCode.None;
+            guiClick = null;
             IsRunning = true;
         }
 
@@ -199,6 +201,19 @@ namespace UnityEngine
             guiClick = null;
             unscaledTime += FrameTime;
             scaledTime += FrameTime * timeScale;
+        }
+
+        /// <summary>Runs an input event as the event system does: an exception is logged, not thrown.</summary>
+        public static void Dispatch(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("Exception: " + e);
+            }
         }
 
         /// <summary>Runs the action at the start of the next frame.</summary>

@@ -70,7 +70,7 @@ namespace UnityEngine.UI
         {
             if (!isActiveAndEnabled || !interactable)
                 return false;
-            onClick.Invoke();
+            Engine.Dispatch(onClick.Invoke);
             return true;
         }
     }
@@ -103,7 +103,7 @@ namespace UnityEngine.UI
         {
             if (!isActiveAndEnabled || !interactable)
                 return false;
-            isOn = !isOn;
+            Engine.Dispatch(() => isOn = !isOn);
             return true;
         }
     }

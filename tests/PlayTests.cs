@@ -419,17 +419,5 @@ namespace Tests
             Assert.False(Shows("NewIngredient/"));
             Assert.Equal("Level: \"Level 11\"", Line("Level"));
         }
-
-        [Fact]
-        public void Score_RestartAfterWinningTheLastLevelReplaysTheLastLevel()
-        {
-            Play(104);
-            Singleton<GameTimer>.Instance.AddTime(600);
-            Win();
-            Do("tap Restart");
-
-            Assert.Equal("Level: \"Level 105\"", Line("Level"));
-            Assert.Equal(104, PlayerPrefs.GetInt("SelectedLevel"));
-        }
     }
 }

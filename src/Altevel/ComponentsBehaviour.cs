@@ -13,6 +13,7 @@ namespace Altevel {
 
         void Start()
         {
+            DeactivateButtons();
             Singleton<GameController>.Instance.OnPizzaCooked += DeactivateButtons;
             Singleton<GameController>.Instance.OnPizzaFailed += DeactivateButtons;
             Singleton<PizzaTrayBehaviour>.Instance.OnAnimationStarted += SetButtons;
