@@ -8,10 +8,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.FrameTime * Engine.timeScale; } }
-        public static float time { get { return Engine.scaledTime; } }
         public static float unscaledTime { get { return Engine.unscaledTime; } }
         public static float realtimeSinceStartup { get { return Engine.unscaledTime; } }
-        public static int frameCount { get { return Engine.frameCount; } }
 
         public static float timeScale
         {
@@ -44,7 +42,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Escape, Space, Return,
+        None, Escape,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }

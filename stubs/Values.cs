@@ -17,11 +17,6 @@ namespace UnityEngine
         {
             get { return new Vector2(0, 0); }
         }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", x, y);
-        }
     }
 
     [Serializable]
@@ -36,7 +31,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
@@ -45,11 +39,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z);
-        }
     }
 
     [Serializable]
@@ -164,11 +153,6 @@ namespace UnityEngine
         {
             foreach (var key in keys)
                 AddKey(key.time, key.value);
-        }
-
-        public Keyframe[] keys
-        {
-            get { return m_Keys.ToArray(); }
         }
 
         /// <summary>-1, and nothing added, when a key already stands at that time.</summary>

@@ -240,6 +240,17 @@ namespace Tests
         }
 
         [Fact]
+        public void Job9_CompletePopupShowsAnInterstitial()
+        {
+            Open(0);
+            Do("tap 1");
+            Do("wait 3");
+            Win();
+
+            Assert.True(Printed("[ad] defaultZone plays"));
+        }
+
+        [Fact]
         public void Job10_SoundOffSilencesTheGameSounds()
         {
             PlayerPrefs.SetInt("Sound", 0);
