@@ -141,7 +141,7 @@ namespace Tests
             Assert.False(Printed("♪ menu music plays"));
         }
 
-        // Job 11 (the shown time fails: see the report)
+        // Job 11
         [Fact]
         public void MenuReportsAnalyticsEvents()
         {
