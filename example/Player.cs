@@ -54,7 +54,7 @@ namespace Example
 
         private static bool Tap(string name)
         {
-            var objects = Active().ToList();
+            var objects = Objects(false).ToList();
             var target = objects.FirstOrDefault(go => go.name == name && (go.GetComponent<Button>() != null || go.GetComponent<Toggle>() != null))
                 ?? objects.Where(go => go.GetComponent<Text>() != null && go.GetComponent<Text>().text == name)
                     .Select(go => go.transform.GetComponentInParent<Button>()?.gameObject ?? go.transform.GetComponentInParent<Toggle>()?.gameObject)
@@ -99,8 +99,7 @@ namespace Example
         private static bool Menu(string argument)
         {
             var words = argument.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-            var go = Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject)
-                .FirstOrDefault(g => words.Length == 2 && g.name == words[0]);
+            var go = Objects(true).FirstOrDefault(g => words.Length == 2 && g.name == words[0]);
             var item = (go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
                 .SelectMany(b => b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(m => (b, m)))
                 .FirstOrDefault(p => p.m.GetCustomAttributes<ContextMenu>().Any(a => a.menuItem == words[1]));
@@ -145,9 +144,9 @@ namespace Example
             return counted;
         }
 
-        private static IEnumerable<GameObject> Active()
+        private static IEnumerable<GameObject> Objects(bool includeInactive)
         {
-            return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
+            return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(includeInactive)).Select(t => t.gameObject);
         }
 
         /// <summary>
