@@ -192,7 +192,10 @@ namespace Example
                 parts.AddRange(animator.TrueBools.Select(b => "[" + b + "]"));
             if (parts.Count > 0)
                 lines.Add(path + (caption != null ? " \"" + caption.text + "\"" : string.Empty) + ": " + string.Join(", ", parts));
-            foreach (Transform child in transform)
+            var children = transform.Cast<Transform>();
+            if (go.GetComponent<Altevel.ComponentsBehaviour>() != null)
+                children = children.OrderBy(child => child.localPosition.x);
+            foreach (var child in children)
                 Describe(child, path, lines);
         }
     }

@@ -59,6 +59,11 @@ namespace Tests
             return Controller.CurrentLevelData.Ingredients.First(i => i != Recipe[position]);
         }
 
+        private static IEnumerable<string> ShownButtons()
+        {
+            return Player.ScreenLines().Where(l => l.StartsWith("Ingredients/")).Select(l => l.Split('/', ':')[1]).ToList();
+        }
+
         private static bool TrayHasParts()
         {
             return Player.ScreenLines().Any(l => l.StartsWith("Tray/"));
@@ -128,6 +133,20 @@ namespace Tests
             Assert.InRange(TimeSpan.Parse("00:" + shown).TotalSeconds, level.TimeForLevel - 2, level.TimeForLevel);
             Assert.True(Shows("Help/Hint"));
             Assert.True(Shows("Recipe/Board/Item 1/Arrow: Image arrow"));
+        }
+
+        [Fact]
+        public void Job4_HardLevelsShuffleTheButtonRowAndOtherLevelsKeepItsOrder()
+        {
+            var order = Enum.GetNames<Ingredient>();
+            Play(0);
+            Assert.Equal(order.Take(4), ShownButtons());
+            Play(91);
+            if (ShownButtons().SequenceEqual(order))
+                Play(91); // the one draw in 12! that keeps the order
+            var places = UnityEngine.Object.FindObjectOfType<ComponentsBehaviour>().buttons.Select(b => b.transform.localPosition.x);
+            Assert.Equal(Enumerable.Range(0, 12).Select(i => (float)i), places.OrderBy(x => x));
+            Assert.NotEqual(order, ShownButtons());
         }
 
         [Fact]
@@ -271,6 +290,20 @@ namespace Tests
 
             Assert.True(Printed("♪ fail"));
             Assert.False(Printed("(the device vibrates)"));
+        }
+
+        // Job 11
+        [Fact]
+        public void LevelEventsAreReportedOnceHoweverOftenTheMenuWasOpened()
+        {
+            PlayerPrefs.SetInt("CurrentLevel", 2);
+            Open(1);
+            Open(1);
+            Do("tap 3");
+            Do("wait 4");
+            Win();
+            Assert.Single(Engine.Printed, l => l.Contains("LEVEL_REPLAYED {VALUE=level2}"));
+            Assert.Single(Engine.Printed, l => l.Contains("LEVEL_NEW {VALUE=level3}"));
         }
 
         // ---- the rules the play jobs rest on ----
@@ -429,6 +462,22 @@ namespace Tests
 
             Assert.False(Shows("NewIngredient/"));
             Assert.Equal("Level: \"Level 11\"", Line("Level"));
+        }
+
+        [Fact]
+        public void Score_NewIngredientPopupOnlyWhileALevelAddsAnIngredient()
+        {
+            Play(89);
+            Win();
+            Do("tap Next");
+            Assert.False(Shows("NewIngredient/"));
+            Assert.False(Printed("Exception"));
+            Assert.Equal("Level: \"Level 91\"", Line("Level"));
+
+            Play(79);
+            Win();
+            Do("tap Next");
+            Assert.True(Shows("NewIngredient/Ingredient: Image greens"));
         }
     }
 }

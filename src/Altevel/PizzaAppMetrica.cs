@@ -6,12 +6,18 @@ namespace Altevel
     public class PizzaAppMetrica : Singleton<PizzaAppMetrica>
     {
         /// <summary>
-        /// Subscribes to static events and never unsubscribes, so each Awake adds another handler.
+        /// Subscribes to static events, and unsubscribes when destroyed.
         /// </summary>
         protected void Awake()
         {
             PlayerProgress.CurrentLevelChanged += OnLevelChanged;
             PlayerProgress.LevelReplayed += OnLevelReplayed;
+        }
+
+        protected void OnDestroy()
+        {
+            PlayerProgress.CurrentLevelChanged -= OnLevelChanged;
+            PlayerProgress.LevelReplayed -= OnLevelReplayed;
         }
 
         void OnGameClicked( string bundleId )

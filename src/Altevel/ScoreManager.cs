@@ -136,8 +136,9 @@ namespace Altevel
             var currentLvl = PlayerProgress.Instance.SelectedLevel;
             var maxLvl = PlayerProgress.Instance.CurrentLevel;
             // The pop-up shows only on every tenth level above zero, when it is the furthest level
-            // reached and below the level count; otherwise the play scene loads at once.
-            if ((currentLvl % 10 == 0) && (currentLvl != 0) && ((currentLvl == maxLvl)) && (currentLvl < PlayerProgress.Instance.LevelsCount))
+            // reached and the level adds an ingredient (the pop-up's index below the enum's count);
+            // otherwise the play scene loads at once.
+            if ((currentLvl % 10 == 0) && (currentLvl != 0) && ((currentLvl == maxLvl)) && (currentLvl / 10 + 3 < System.Enum.GetValues(typeof(Ingredient)).Length))
             {
                 NewIngredientPopup.gameObject.SetActive(true);
                 GamePlaySounds.Instance.PlayNewIngredient();
