@@ -125,8 +125,7 @@ namespace Tests
             for (int i = 0; i < recipe.Count; i++)
                 Assert.Equal("Recipe/Board/Item " + (i + 1) + ": Image " + Scenes.SpriteName(recipe[i]), Line("Recipe/Board/Item " + (i + 1)));
             Assert.Equal(string.Empty, Line("Recipe/Board/Item " + (recipe.Count + 1)));
-            var buttons = Player.ScreenLines().Where(l => l.StartsWith("Ingredients/")).Select(l => l.Split(':')[0]);
-            Assert.Equal(new[] { "Ingredients/PizzaBase", "Ingredients/Tomato", "Ingredients/Cheese", "Ingredients/Pepper" }, buttons);
+            Assert.Equal(new[] { "PizzaBase", "Tomato", "Cheese", "Pepper" }, ShownButtons());
             var level = Controller.CurrentLevelData;
             Assert.Equal("Pizzas left: \"" + level.RecipesCount + "\"", Line("Pizzas left"));
             var shown = Line("Time").Split('"')[1];
