@@ -37,7 +37,8 @@ public class GameTimer : Singleton<GameTimer>
         if (!timerSet)
         {
             LevelData levelData = Singleton<GameController>.Instance.CurrentLevelData;
-            timeLimit = levelData.TimeForLevel;
+            // One extra second, as in AddTime, because the loop decrements before displaying.
+            timeLimit = levelData.TimeForLevel + 1;
 
             if (!isActiveAndEnabled)
             {

@@ -81,6 +81,10 @@ namespace Tests
             Assert.Equal(ObjectPool.EXPANSION_SIZE * 4 + 1, ObjectPool.Pool[prefab].Count);
             Assert.Same(taken[1], ObjectPool.GetObject(prefab, false));
             Assert.False(taken[1].activeSelf);
+
+            // A clone destroyed while taken is not handed out again.
+            UnityEngine.Object.DestroyImmediate(extra);
+            Assert.True(ObjectPool.GetObject(prefab));
         }
 
         [Fact]
@@ -109,11 +113,14 @@ namespace Tests
         {
             var prefab = MakeFlyerPrefab().gameObject;
             ObjectPool.CreatePool(prefab, 2);
+            var taken = ObjectPool.GetObject(prefab);
             var pooled = ObjectPool.Pool[prefab].Peek();
 
             ObjectPool.ClearObjectPool(prefab);
             Assert.False(ObjectPool.Pool.ContainsKey(prefab));
             Assert.True(pooled.gameObject);
+            taken.ReturnToPool();
+            Assert.False(taken.activeSelf);
 
             pooled.gameObject.SetActive(true);
             pooled.gameObject.SetActive(false);

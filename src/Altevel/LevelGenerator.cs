@@ -204,9 +204,9 @@ namespace Altevel
                 }
             }
 
-            // Repeats fill the rest of the recipe and never sit next to the same ingredient. If
-            // doubles is empty, or holds only the previous ingredient, this loop never ends.
-            while (index < size)
+            // Repeats fill the rest of the recipe and never sit next to the same ingredient. The
+            // recipe ends early, and gives back the unused actions, once no such repeat is left.
+            while (index < size && doubles.Any(ingredient => ingredient != recipe[index - 1]))
             {
                 int r = rnd.Next(0, doubles.Count);
                 var ingr = doubles[r];
@@ -217,7 +217,8 @@ namespace Altevel
                     index++;
                 }
             }
-            return recipe.ToList();
+            data.ActionsLeft += size - index;
+            return recipe.Take(index).ToList();
         }
 
         /// <summary>

@@ -20,7 +20,14 @@ namespace Altevel
 
         public string AppId
         {
-            get { return AppIdAndroid; }
+            get
+            {
+#if UNITY_IOS
+                return AppIdIOS;
+#else
+                return AppIdAndroid;
+#endif
+            }
         }
 
         /// <summary>
@@ -32,9 +39,9 @@ namespace Altevel
             if (!Advertisement.isSupported)
                 return;
 
-            // Test mode follows IsDebugMode and SDK logging follows IsLogEnabled.
+            // Test mode follows IsDebugMode.
             Advertisement.UnityDeveloperInternalTestMode = IsDebugMode;
-            Advertisement.Initialize(AppId, IsLogEnabled);
+            Advertisement.Initialize(AppId, IsDebugMode);
         }
 
         /// <summary>

@@ -140,6 +140,11 @@ namespace ObjectsPool
             if (stack.Count > 0)
             {
                 PoolElement me = stack.Pop();
+                // A clone destroyed while taken was still pushed back by its OnDisable; it is dropped.
+                if (me == null)
+                {
+                    return GetObject(original, position, rotation, activateObject);
+                }
                 me.IsInPool = false;
 
                 Transform rt = me.transform;
@@ -229,7 +234,12 @@ namespace ObjectsPool
                 instance.gameObject.SetActive(false);
             }
 
-            Pool[original].Push(instance);
+            // A clone whose pool was cleared while it was taken is deactivated but not stacked.
+            Stack<PoolElement> stack;
+            if (Pool.TryGetValue(original, out stack))
+            {
+                stack.Push(instance);
+            }
         }
 
         /// <summary>
@@ -254,8 +264,8 @@ namespace ObjectsPool
         }
 
         /// <summary>
-        /// Drops every pool; clones already handed out keep their Original and will later hit a
-        /// missing key on return.
+        /// Drops every pool; clones already handed out keep their Original and are only
+        /// deactivated on return.
         /// </summary>
         public static void Clear()
         {

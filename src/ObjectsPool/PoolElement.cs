@@ -19,8 +19,8 @@ namespace ObjectsPool
         }
 
         /// <summary>
-        /// Disposed elements no longer return, so destroying or quitting does not push dead objects
-        /// onto a stack.
+        /// Disposed elements no longer return. A clone destroyed while active was already pushed by
+        /// OnDisable, which runs first; the pool drops it when it is taken.
         /// </summary>
         protected virtual void OnDestroy()
         {

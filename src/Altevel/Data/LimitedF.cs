@@ -62,6 +62,9 @@ namespace Altevel.Data
         /// <returns>[0 : 1]</returns>
         public static float Normalize(float value, LimitedF r)
         {
+            if (r.GetRange() <= 0)
+                return 0;
+
             value = Mathf.Clamp(value, r.Min, r.Max);
             value -= r.Min;
             value /= r.GetRange();
