@@ -62,14 +62,7 @@ namespace Altevel.Data
         /// <returns>[0 : 1]</returns>
         public static float Normalize(float value, LimitedF r)
         {
-            if (r.GetRange() <= 0)
-                return 0;
-
-            value = Mathf.Clamp(value, r.Min, r.Max);
-            value -= r.Min;
-            value /= r.GetRange();
-
-            return value;
+            return Normalize(value, r.Min, r.Max);
         }
 
         public static implicit operator float(LimitedF v)
