@@ -14,12 +14,11 @@ namespace Altevel
         public int RotationSpeed = 16;
 
         /// <summary>
-        /// The scene at build index 3 is loaded in the background but held back until Update
-        /// releases it.
+        /// The play scene is loaded in the background but held back until Update releases it.
         /// </summary>
         IEnumerator Start()
         {
-            async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(3);
+            async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(SceneManager.PLAY_SCENE_ID);
             async.allowSceneActivation = false;
 
             yield return async;

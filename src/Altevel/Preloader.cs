@@ -7,8 +7,7 @@ namespace Altevel
     {
         private void Start()
         {
-            // The scene at build index 1 is the menu.
-            UnityEngine.SceneManagement.SceneManager.LoadSceneAsync( 1 );
+            UnityEngine.SceneManagement.SceneManager.LoadSceneAsync( SceneManager.MENU_SCENE_ID );
         }
     }
 }
