@@ -65,7 +65,7 @@ namespace Altevel
             Ingredients = new Ingredient[ingrs.Length];
             for (int i = 0; i < ingrs.Length; i++)
             {
-                Ingredients[i] = (Ingredient) (int) ingrs.GetValue(i);
+                Ingredients[i] = (Ingredient) ingrs.GetValue(i);
             }
         }
 

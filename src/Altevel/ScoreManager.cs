@@ -108,7 +108,7 @@ namespace Altevel
 
                 // Stars map to 0..1 progress, e.g. 2 stars gives 0.667; it is stored only if
                 // higher than the saved value.
-                float levelProgress = starsCount / (float)3;
+                float levelProgress = starsCount / 3f;
                 if (PlayerProgress.Instance.GetLevelProgress(PlayerProgress.Instance.SelectedLevel) < levelProgress)
                 {
                     PlayerProgress.Instance.SetSelectedLevelProgress(levelProgress);
@@ -153,7 +153,7 @@ namespace Altevel
         {
             // With a 60 second limit and 40 left, the ratio is 0.667, above 0.55, so three stars;
             // above 0.275 gives two.
-            var percentRemained = (float)timer.timeRemained / (float)timer.timeLimit;
+            var percentRemained = (float)timer.timeRemained / timer.timeLimit;
             if (percentRemained > threeStarsPercent)
                 return 3;
 

@@ -53,7 +53,7 @@ namespace Altevel
                 return null;
             }
 
-            GameObject instance= GameObject.Instantiate(prefab) as GameObject;
+            GameObject instance= GameObject.Instantiate(prefab);
             // The clone is renamed so it drops the "(Clone)" suffix Unity appends.
             instance.name = prefabName;
             T singleton = instance.GetComponent<T>();

@@ -103,7 +103,7 @@ namespace ObjectsPool
 
             for (int i = 0; i < count; i++)
             {
-                GameObject go = UnityEngine.Object.Instantiate(original) as GameObject;
+                GameObject go = UnityEngine.Object.Instantiate(original);
                 go.SetActive(false);
 
                 PoolElement me = go.GetComponent<PoolElement>();
