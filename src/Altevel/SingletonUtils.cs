@@ -21,14 +21,12 @@ namespace Altevel
                 return singleton;
             }
             SingletonPrefabAttribute attribute;
-            singleton = HasPrefabAttribute<T>(out attribute) ? CreateFromResources<T>(attribute) : AutocreateSingleton<T>();
-            return singleton;
+            return HasPrefabAttribute<T>(out attribute) ? CreateFromResources<T>(attribute) : AutocreateSingleton<T>();
         }
 
         private static bool HasPrefabAttribute<T>(out SingletonPrefabAttribute attribute)
         {
-            Type type = typeof(T);
-            attribute = Attribute.GetCustomAttribute(type, typeof(SingletonPrefabAttribute)) as SingletonPrefabAttribute;
+            attribute = Attribute.GetCustomAttribute(typeof(T), typeof(SingletonPrefabAttribute)) as SingletonPrefabAttribute;
             return attribute != null;
         }
 
@@ -72,8 +70,7 @@ namespace Altevel
 
             KLogger.LogWarning("There wasn't a component type of '{0}' inside prefab '{1}'. Autoadding.", type, prefabName);
             // Adding the component keeps the call from returning null when the prefab lacks it.
-            singleton = instance.AddComponent<T>();
-            return singleton;
+            return instance.AddComponent<T>();
         }
 
         private static T AutocreateSingleton<T>() where T : MonoBehaviour
@@ -106,8 +103,6 @@ namespace Altevel
         /// </summary>
         public static T FindSingleton<T>() where T : MonoBehaviour
         {
-            Type type = typeof(T);
-
             T[] singletons = GameObjectExt.FindObjects<T>(includeInactive: true);
             if (singletons.Length <= 0)
             {
@@ -127,7 +122,7 @@ namespace Altevel
                 UnityEngine.Object.DestroyImmediate(singletons[i].gameObject);
             }
 
-            KLogger.LogError("There is more than one instance of Singleton type of '{0}'. Keeping the first. Destroying the others.", type);
+            KLogger.LogError("There is more than one instance of Singleton type of '{0}'. Keeping the first. Destroying the others.", typeof(T));
             return instance;
         }
     }

@@ -171,14 +171,12 @@ namespace ObjectsPool
         public static T GetComponent<T>(T component, bool activateObject = true, bool activateComponent = true) where T : MonoBehaviour
         {
             Transform transform = component.transform;
-            T t = GetComponent(component, transform.position, transform.rotation, activateObject, activateComponent);
-            return t;
+            return GetComponent(component, transform.position, transform.rotation, activateObject, activateComponent);
         }
 
         public static T GetComponent<T>(T component, Vector3 position, Quaternion rotation, bool activateObject = true, bool activateComponent = true) where T : MonoBehaviour
         {
-            GameObject result = GetObject(component.gameObject, position, rotation, activateObject);
-            T t = result.GetComponent<T>();
+            T t = GetObject(component.gameObject, position, rotation, activateObject).GetComponent<T>();
 
             if (activateComponent)
             {
@@ -204,8 +202,7 @@ namespace ObjectsPool
                 instance.enabled = false;
             }
 
-            var element = instance.gameObject.GetComponent<PoolElement>();
-            ReturnPoolElement(element);
+            ReturnPoolElement(instance.gameObject.GetComponent<PoolElement>());
         }
 
         /// <summary>

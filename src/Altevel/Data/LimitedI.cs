@@ -20,8 +20,7 @@ namespace Altevel.Data
 
         protected override int GetValueNormalized()
         {
-            var valueNormalized = Normalize(Value, Min, Max);
-            return valueNormalized;
+            return Normalize(Value, Min, Max);
         }
 
         protected override void SetValueNormalized(int valueNormalized)

@@ -88,8 +88,7 @@ namespace Altevel.Data
         /// </summary>
         public object Clone()
         {
-            var range = MemberwiseClone();
-            return range;
+            return MemberwiseClone();
         }
 
         public virtual void From(Range<T> other)
