@@ -36,9 +36,8 @@ public class GameTimer : Singleton<GameTimer>
     {
         if (!timerSet)
         {
-            LevelData levelData = Singleton<GameController>.Instance.CurrentLevelData;
             // One extra second, as in AddTime, because the loop decrements before displaying.
-            timeLimit = levelData.TimeForLevel + 1;
+            timeLimit = Singleton<GameController>.Instance.CurrentLevelData.TimeForLevel + 1;
 
             if (!isActiveAndEnabled)
             {
@@ -144,8 +143,7 @@ public class GameTimer : Singleton<GameTimer>
     public static string TimeToString(int seconds)
     {
         TimeSpan t = TimeSpan.FromSeconds(seconds);
-        string answer = string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds);
-        return answer;
+        return string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds);
     }
 
     protected void OnDestroy()

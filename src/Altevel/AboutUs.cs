@@ -59,8 +59,7 @@ namespace Altevel
         public void OpenBundlePage()
         {
             // The bundle identifier is appended to the Play app URL as its id.
-            var url = Application.bundleIdentifier;
-            OpenBundlePage(url);
+            OpenBundlePage(Application.bundleIdentifier);
         }
 
 
@@ -68,8 +67,7 @@ namespace Altevel
         {
             // Application.companyName is used as the Play developer id, so it has to match the
             // store's developer id.
-            var url = Application.companyName;
-            OpenCompanyPage(url);
+            OpenCompanyPage(Application.companyName);
         }
 
 		/// <summary>

@@ -20,8 +20,7 @@ namespace Altevel
         {
             // Wall-clock time is used, so the span also counts time while the game is paused by
             // timeScale.
-            var dif = (DateTime.Now - time).TotalSeconds;
-            Singleton<PizzaAppMetrica>.Instance.ReportEvent(Tag,dif);
+            Singleton<PizzaAppMetrica>.Instance.ReportEvent(Tag, (DateTime.Now - time).TotalSeconds);
         }
     }
 }

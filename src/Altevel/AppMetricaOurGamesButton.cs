@@ -19,8 +19,7 @@ namespace Altevel
 
         private void OnOurGamesClick()
         {
-            var preview = ourGames.GetPreview();
-            Singleton<PizzaAppMetrica>.Instance.ReportEvent("OUR_GAME_CLICK", preview.BundleId);
+            Singleton<PizzaAppMetrica>.Instance.ReportEvent("OUR_GAME_CLICK", ourGames.GetPreview().BundleId);
         }
     }
 }

@@ -146,7 +146,6 @@ namespace Altevel
         {
             // Integer division; throws if RecipesCount is zero.
             int averageSize = data.TotalActions / data.RecipesCount;
-            int dims = dispertionOnLvl;
 
             int size;
 
@@ -154,7 +153,7 @@ namespace Altevel
             // mirrors it, so each pair sums to 2 * average (for example, 5 then 3 around 4).
             if( data.PizzaNumber % 2 == 0 )
             {
-                size = averageSize + UnityEngine.Random.Range( -dims, dims + 1 );
+                size = averageSize + UnityEngine.Random.Range( -dispertionOnLvl, dispertionOnLvl + 1 );
                 data.PreviousSize = size;
             }
             else

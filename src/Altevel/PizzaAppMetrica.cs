@@ -51,8 +51,7 @@ namespace Altevel
     {
         protected override void ButtonClick()
         {
-            var lvl = Singleton<PlayerProgress>.Instance.SelectedLevel;
-            ReportEvent( lvl );
+            ReportEvent( Singleton<PlayerProgress>.Instance.SelectedLevel );
         }
     }
 
@@ -63,14 +62,12 @@ namespace Altevel
     {
         protected override void EnableReport()
         {
-            var lvl = Singleton<PlayerProgress>.Instance.SelectedLevel;
-            ReportEvent( lvl );
+            ReportEvent( Singleton<PlayerProgress>.Instance.SelectedLevel );
         }
 
         protected override void DisableReport()
         {
-            var lvl = Singleton<PlayerProgress>.Instance.SelectedLevel;
-            ReportEvent( lvl );
+            ReportEvent( Singleton<PlayerProgress>.Instance.SelectedLevel );
         }
     }
 }

@@ -35,9 +35,7 @@ namespace Altevel
             // repeated parts use the next image in turn, wrapping with the modulo.
             int type_count = partsList.Count(x => x.type == part.type);
 
-            int ings_num = part.images.Length;
-
-            part.gameObject.GetComponent<SpriteRenderer>().sprite = part.images[(type_count) % ings_num];
+            part.gameObject.GetComponent<SpriteRenderer>().sprite = part.images[type_count % part.images.Length];
             part.transform.localScale = new Vector3(1f, 1f, 1f);
             // Reset because a pooled object may keep the transform from its last use.
             part.transform.position = pizzaTray.position;

@@ -20,8 +20,7 @@ namespace Altevel
             }
             set
             {
-                int val = value ? 1 : 0;
-                PlayerPrefs.SetInt( rateUsKey, val );
+                PlayerPrefs.SetInt( rateUsKey, value ? 1 : 0 );
             }
         }
 

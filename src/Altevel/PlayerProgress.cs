@@ -89,15 +89,12 @@ namespace Altevel
         /// </summary>
         public void SetLevelProgress( float levelNumber, float value )
         {
-            string key = levelKey + levelNumber;
-            PlayerPrefs.SetFloat( key, value );
+            PlayerPrefs.SetFloat( levelKey + levelNumber, value );
         }
 
         public float GetLevelProgress( float levelNumber )
         {
-            string key = levelKey + levelNumber;
-
-            return PlayerPrefs.GetFloat( key, 0 );
+            return PlayerPrefs.GetFloat( levelKey + levelNumber, 0 );
         }
 
         /// <summary>

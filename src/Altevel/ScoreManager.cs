@@ -115,9 +115,7 @@ namespace Altevel
                 }
 
                 // SelectedLevel moves on to the next level once a level is won.
-                int lvl = PlayerProgress.Instance.SelectedLevel;
-                lvl++;
-                PlayerProgress.Instance.SelectedLevel = lvl;
+                PlayerProgress.Instance.SelectedLevel++;
             }
         }
 
@@ -126,9 +124,7 @@ namespace Altevel
         /// </summary>
         public void LevelRestart()
         {
-            var lvl = PlayerProgress.Instance.SelectedLevel;
-            lvl--;
-            PlayerProgress.Instance.SelectedLevel = lvl;
+            PlayerProgress.Instance.SelectedLevel--;
         }
 
         public void CheckNewIngredient()

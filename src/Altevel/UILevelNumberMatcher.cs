@@ -16,8 +16,7 @@ namespace Altevel
         void Start()
         {
             var text = GetComponent<Text>();
-            var keys = text.text.Split(' ');
-            text.text = keys.First() + " " + (PlayerProgress.Instance.SelectedLevel + 1);
+            text.text = text.text.Split(' ').First() + " " + (PlayerProgress.Instance.SelectedLevel + 1);
         }
     }
 }

@@ -73,15 +73,13 @@ namespace Altevel
             // Developed games, no bundle only devoloper
             if (preview.BundleId == Application.companyName)
             {
-                var bundle = Application.companyName;
-                AboutUs.OpenCompanyPage(bundle);
+                AboutUs.OpenCompanyPage(Application.companyName);
             }
 
 			// Our games, with bundle
 			else
             {
-                var bundle = preview.BundleId;
-                AboutUs.OpenBundlePage(bundle);
+                AboutUs.OpenBundlePage(preview.BundleId);
             }
         }
 
@@ -91,8 +89,7 @@ namespace Altevel
         /// </summary>
         public UIGamePreview GetPreview()
         {
-            var result = previews.Where(preview => preview.GameSprite == GameImage.sprite).First();
-            return result;
+            return previews.Where(preview => preview.GameSprite == GameImage.sprite).First();
         }
     }
 }
