@@ -106,14 +106,14 @@ namespace ObjectsPool
                 GameObject go = UnityEngine.Object.Instantiate(original);
                 go.SetActive(false);
 
-                PoolElement me = go.GetComponent<PoolElement>();
-                if (me == null)
+                PoolElement element = go.GetComponent<PoolElement>();
+                if (element == null)
                 {
-                    me = go.AddComponent<PoolElement>();
+                    element = go.AddComponent<PoolElement>();
                 }
-                me.Original = original;
+                element.Original = original;
 
-                stack.Push(me);
+                stack.Push(element);
             }
 
             return stack;
@@ -139,24 +139,24 @@ namespace ObjectsPool
             // Position and rotation are set before activation so OnEnable sees the final pose.
             if (stack.Count > 0)
             {
-                PoolElement me = stack.Pop();
+                PoolElement element = stack.Pop();
                 // A clone destroyed while taken was still pushed back by its OnDisable; it is dropped.
-                if (me == null)
+                if (element == null)
                 {
                     return GetObject(original, position, rotation, activateObject);
                 }
-                me.IsInPool = false;
+                element.IsInPool = false;
 
-                Transform rt = me.transform;
-                rt.position = position;
-                rt.rotation = rotation;
+                Transform transform = element.transform;
+                transform.position = position;
+                transform.rotation = rotation;
 
                 if (activateObject)
                 {
-                    me.gameObject.SetActive(true);
+                    element.gameObject.SetActive(true);
                 }
 
-                return me.gameObject;
+                return element.gameObject;
             }
             
             // After growing, the recursive call finds a non-empty stack, so it recurses only once.

@@ -8,9 +8,9 @@ namespace ObjectsPool.Test
     /// </summary>
     public class FooObject : MonoBehaviour
     {
-        private Vector3 frw;
-        private Vector3 p;
-        private Transform t;
+        private Vector3 forward;
+        private Vector3 position;
+        private Transform cachedTransform;
 
         /// <summary>
         /// Start pose is read on each enable because the pool repositions clones before activating
@@ -18,17 +18,17 @@ namespace ObjectsPool.Test
         /// </summary>
         public void OnEnable()
         {
-            t = transform;
-            frw = t.forward;
-            p = t.position;
+            cachedTransform = transform;
+            forward = cachedTransform.forward;
+            position = cachedTransform.position;
             Invoke("Destroy", 2);
         }
 
         private void Update()
         {
             // Moves 100 units per second along the forward axis captured at enable.
-            p += frw * 100 * Time.deltaTime;
-            t.position = p;
+            position += forward * 100 * Time.deltaTime;
+            cachedTransform.position = position;
         }
 
         public void Destroy()
