@@ -7,14 +7,14 @@ namespace Altevel
 		public static Mesh BuildQuad(Vector2 size, Vector2 anchor, Vector2 uvStep)
 		{
 			// Half extents offset by anchor; size (2,4) with anchor zero spans x -1..1, y -2..2.
-			float sizeV2 = size.x / 2f,
-				  sizeH2 = size.y / 2f;
+			float halfWidth = size.x / 2f,
+				  halfHeight = size.y / 2f;
 			Vector3[] vertices =
 			{
-				new Vector3(-sizeV2 + anchor.x,  -sizeH2 + anchor.y, 0f),
-				new Vector3(sizeV2 + anchor.x,  -sizeH2 + anchor.y, 0f),
-				new Vector3(sizeV2 + anchor.x,  sizeH2 + anchor.y, 0f),
-				new Vector3(-sizeV2 + anchor.x,  sizeH2 + anchor.y, 0f)
+				new Vector3(-halfWidth + anchor.x,  -halfHeight + anchor.y, 0f),
+				new Vector3(halfWidth + anchor.x,  -halfHeight + anchor.y, 0f),
+				new Vector3(halfWidth + anchor.x,  halfHeight + anchor.y, 0f),
+				new Vector3(-halfWidth + anchor.x,  halfHeight + anchor.y, 0f)
 			};
 			// UVs run opposite to the vertices, so corner 0 gets uvStep and corner 2 gets zero.
 			Vector2[] uvs =
