@@ -48,9 +48,9 @@ public class GamePlaySounds : Singleton<GamePlaySounds>
 
     void Start()
     {
-        GameController gameManager = Singleton<GameController>.Instance;
-        gameManager.OnPizzaCooked += PlaySuccess;
-        gameManager.OnPizzaFailed += PlayFail;
+        GameController gameController = Singleton<GameController>.Instance;
+        gameController.OnPizzaCooked += PlaySuccess;
+        gameController.OnPizzaFailed += PlayFail;
 
         // Background sources ignore listener volume, so their own mute flags alone control them.
         caffeNoiseSource.ignoreListenerVolume = true;
@@ -115,7 +115,7 @@ public class GamePlaySounds : Singleton<GamePlaySounds>
         soundSource.PlayOneShot(starsTick);
     }
 
-    public void PlayAllStartsCollected()
+    public void PlayAllStarsCollected()
     {
         soundSource.PlayOneShot(allStarsSound);
     }

@@ -42,7 +42,7 @@ public class StarsActivation : MonoBehaviour
             if (i != 3)
                 GamePlaySounds.Instance.PlayStarTick();
             else
-                GamePlaySounds.Instance.PlayAllStartsCollected();
+                GamePlaySounds.Instance.PlayAllStarsCollected();
             yield return StartCoroutine(WaitForRealSeconds(timeStep));
         }
         yield return null;

@@ -369,7 +369,7 @@ namespace Tests
             }
 
             // A part with three images: the recipe stops when no repeat is left and gives back the rest.
-            var images = (Dictionary<Ingredient, int>)typeof(LevelGenerator).GetField("allParts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(generator);
+            var images = (Dictionary<Ingredient, int>)typeof(LevelGenerator).GetField("imageCounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(generator);
             images[Ingredient.Tomato] = 3;
             var three = new LevelData { Ingredients = ingredients.Take(4).ToArray(), TotalActions = 100, ActionsLeft = 100, RecipesCount = 10 };
             Assert.Equal(7, generator.GenerateRecipe(three).Count);

@@ -52,19 +52,19 @@ namespace Altevel {
             if (!isHard)
 				return;
 			
-            List<Vector3> buttobPoses = new List<Vector3>();
+            List<Vector3> buttonPositions = new List<Vector3>();
 
 			for (int i = 0; i < buttons.Length; i++)
 			{
-                buttobPoses.Add(buttons[i].transform.localPosition);
+                buttonPositions.Add(buttons[i].transform.localPosition);
 			}
             
 			for (int i = 0; i < buttons.Length; i++)
 			{
 				// Each picked position is removed, so no two buttons share a spot.
-				int newIndex = UnityEngine.Random.Range (0, buttobPoses.Count);
-				Vector3 newPos = buttobPoses [newIndex];
-				buttobPoses.RemoveAt (newIndex);
+				int newIndex = UnityEngine.Random.Range (0, buttonPositions.Count);
+				Vector3 newPos = buttonPositions [newIndex];
+				buttonPositions.RemoveAt (newIndex);
 				buttons [i].transform.localPosition = newPos;
 			}
 		}

@@ -12,11 +12,11 @@ namespace Altevel
     public class CountDownBehaviour : MonoBehaviour
     {
         Animator PizzaTrayAnim;
-        Text coundownText;
+        Text countdownText;
 
         void Start()
         {
-            coundownText = GetComponent<Text>();
+            countdownText = GetComponent<Text>();
             PizzaTrayAnim = Singleton<PizzaTrayBehaviour>.Instance.GetComponent<Animator>();
             StartCountDown();
         }
@@ -31,14 +31,14 @@ namespace Altevel
         IEnumerator Count()
         {
             gameObject.SetActive(true);
-            coundownText.text = "Ready?";
+            countdownText.text = "Ready?";
             Singleton<GamePlaySounds>.Instance.PlayReady();
             yield return StartCoroutine(WaitForRealSeconds(1f));
-            coundownText.text = "Steady!";
+            countdownText.text = "Steady!";
             Singleton<GamePlaySounds>.Instance.PlayReady();
             yield return StartCoroutine(WaitForRealSeconds(1f));
 
-            coundownText.text = "Go!";
+            countdownText.text = "Go!";
 
             Singleton<GamePlaySounds>.Instance.PlayGo();
             // Starts the tray animation whose events open the buttons and the level timer.

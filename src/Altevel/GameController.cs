@@ -44,7 +44,7 @@ namespace Altevel
             // Regenerates the level even if the getter already built one, replacing that earlier
             // instance.
             levelData = Singleton<LevelGenerator>.Instance.GenerateLevel(Singleton<PlayerProgress>.Instance.SelectedLevel);
-            Singleton<PizzaTrayBehaviour>.Instance.OnAnimationStarted += SetReceipe;
+            Singleton<PizzaTrayBehaviour>.Instance.OnAnimationStarted += SetRecipe;
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Altevel
         /// A new recipe is drawn only after success; after a failure the same recipe is shown
         /// again.
         /// </summary>
-        void SetReceipe()
+        void SetRecipe()
         {
             if (previousSuccess)
             {

@@ -71,18 +71,18 @@ namespace Altevel
 
         private void UpdateButtonState()
         {
-            var elapsed = AdManager.Instance.HasAd(AdType);
+            var isAvailable = AdManager.Instance.HasAd(AdType);
 
             if (CheckAdShowPeriod)
-                elapsed &= AdManager.Instance.IsRelaxTimeElapsed(AdType);
+                isAvailable &= AdManager.Instance.IsRelaxTimeElapsed(AdType);
 
             // With IsInteractionManaged off, AdManager is still queried but no UI state changes.
             if (!IsInteractionManaged) return;
 
-            button.interactable = elapsed;
+            button.interactable = isAvailable;
 
             for (var i = 0; i < affectedObjects.Count; i++)
-                affectedObjects[i].SetActive(elapsed);
+                affectedObjects[i].SetActive(isAvailable);
         }
     }
 }

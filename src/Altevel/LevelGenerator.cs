@@ -52,7 +52,7 @@ namespace Altevel
         public List<PizzaPart> Parts = new List<PizzaPart>();
         public AnimationCurve Delta;
 
-        private readonly Dictionary<Ingredient, int> allParts = new Dictionary<Ingredient, int>();
+        private readonly Dictionary<Ingredient, int> imageCounts = new Dictionary<Ingredient, int>();
         public int MinIngredientsSet = 4;
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace Altevel
                 ingrs.RemoveAt(r);
                 // Only ingredients with more than one image can repeat, because PizzaManager
                 // cycles through the images for repeated parts.
-                if (allParts[ingr] > 1)
+                if (imageCounts[ingr] > 1)
                 {
                     doubles.Add(ingr);
                 }
@@ -229,7 +229,7 @@ namespace Altevel
             Parts = GetComponentsInChildren<PizzaPart>(true).ToList();
             foreach (var part in Parts)
             {
-                allParts.Add(part.type, part.images.Length);
+                imageCounts.Add(part.type, part.images.Length);
             }
 
             CreateCurve();
@@ -265,7 +265,7 @@ namespace Altevel
         /// </summary>
         public int GetMaxCount(Ingredient[] ingrs)
         {
-            return ingrs.Sum(ing => allParts[ing]);
+            return ingrs.Sum(ing => imageCounts[ing]);
         }
     }
 

@@ -49,14 +49,14 @@ namespace Altevel
             pizzaLeft = gController.CurrentLevelData.RecipesCount;
             scoreText.text = pizzaLeft.ToString();
 
-            AdManager.Instance.RewardedCompleted += AdManager_AdComplite;
+            AdManager.Instance.RewardedCompleted += AdManager_RewardedCompleted;
         }
 
         /// <summary>
         /// After a rewarded ad the lost pop-up is hidden and 10 seconds are added, letting the
         /// player carry on with the same level.
         /// </summary>
-        private void AdManager_AdComplite(IAdProvider arg1, int i, string arg3)
+        private void AdManager_RewardedCompleted(IAdProvider provider, int amount, string rewardName)
         {
             print("Score Manager:  rewarded completed");
             levelLostPopUp.SetActive(false);
@@ -167,7 +167,7 @@ namespace Altevel
         {
             GameController.Instance.OnPizzaCooked -= UpdateScore;
             GameTimer.Instance.OnTimeElapsed -= ShowLostPopUp;
-            AdManager.Instance.RewardedCompleted -= AdManager_AdComplite;
+            AdManager.Instance.RewardedCompleted -= AdManager_RewardedCompleted;
         }
     }
 }
