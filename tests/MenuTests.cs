@@ -40,7 +40,6 @@ namespace Tests
             Open(1);
         }
 
-        // Job 2
         [Fact]
         public void MenuShowsAPageOfLevelsLockedPastTheCurrentWithSavedStars()
         {
@@ -65,7 +64,6 @@ namespace Tests
             Assert.True(Shows("Level(Clone) \"4\": Button, Image stars fill 0.67"));
         }
 
-        // Job 9
         [Fact]
         public void OnePerThreeButtonShowsAnInterstitialOnEveryThirdTapOutsideThePause()
         {
@@ -88,7 +86,6 @@ namespace Tests
             Assert.Equal(2, Count("[ad] defaultZone plays"));
         }
 
-        // Job 9
         [Fact]
         public void WatchAdPlaysARewardedAdOrOpensTheNoAdsPopup()
         {
@@ -107,7 +104,6 @@ namespace Tests
             Assert.False(Shows("No ads to watch right now"));
         }
 
-        // Job 9
         [Fact]
         public void TestSceneGuiButtonsPlayAdsAndMissingNetworksWarn()
         {
@@ -120,7 +116,6 @@ namespace Tests
             Assert.True(Printed("[ad] defaultZone plays"));
         }
 
-        // Job 10
         [Fact]
         public void MusicOffSilencesTheMenuAndSettingsOutliveARestart()
         {
@@ -141,7 +136,6 @@ namespace Tests
             Assert.False(Printed("♪ menu music plays"));
         }
 
-        // Job 11
         [Fact]
         public void MenuReportsAnalyticsEvents()
         {
@@ -165,7 +159,6 @@ namespace Tests
             Assert.True(Printed("[analytics] LEVELS_SHOWN_TIME {VALUE="));
         }
 
-        // Job 12
         [Fact]
         public void RateUsPopupComesAtLevelSixUntilRatedAndEscapeCloses()
         {
@@ -190,7 +183,6 @@ namespace Tests
             Assert.False(Engine.IsRunning);
         }
 
-        // Job 13
         [Fact]
         public void AboutButtonsOpenPagesAndOurGamesCycles()
         {
@@ -215,7 +207,6 @@ namespace Tests
             Assert.True(Shows("OurGames/Previous game"));
         }
 
-        // Job 14
         [Fact]
         public void EditorCommandsSetClearAndOpenProgress()
         {
@@ -236,7 +227,6 @@ namespace Tests
             Assert.Equal(0, Lines(Locked));
         }
 
-        // Job 15
         [Fact]
         public void TestScenePoolerRecyclesItsFlyingObjects()
         {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The play jobs (1, 3-8, 10) from the start, and the rules they rest on.</summary>
+    /// <summary>Play from the start: preloader, level pick, set-up, cooking, win, timer, continue, ads, settings and analytics; and the rules they rest on.</summary>
     public class PlayTests : World
     {
         /// <summary>The keys of the ingredient buttons, in the order of the Ingredient enum.</summary>
@@ -69,10 +69,10 @@ namespace Tests
             return Player.ScreenLines().Any(l => l.StartsWith("Tray/"));
         }
 
-        // ---- the jobs, from the start ----
+        // ---- played from the start ----
 
         [Fact]
-        public void Job1_PreloaderOpensTheMenu()
+        public void PreloaderOpensTheMenu()
         {
             Open(0);
 
@@ -81,7 +81,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_TappingLevel1SavesItAndLoadsThePlaySceneThroughTheLoadingScene()
+        public void TappingLevel1SavesItAndLoadsThePlaySceneThroughTheLoadingScene()
         {
             var left = new List<(int scene, List<string> lines)>();
             Action record = () => left.Add((Engine.ActiveScene, Player.ScreenLines()));
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_PlaySceneShowsLevelCountdownRecipeButtonsPizzasTimeAndHelp()
+        public void PlaySceneShowsLevelCountdownRecipeButtonsPizzasTimeAndHelp()
         {
             Open(1);
             Do("tap 1");
@@ -135,7 +135,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_HardLevelsShuffleTheButtonRowAndOtherLevelsKeepItsOrder()
+        public void HardLevelsShuffleTheButtonRowAndOtherLevelsKeepItsOrder()
         {
             var order = Enum.GetNames<Ingredient>();
             Play(0);
@@ -149,7 +149,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_ButtonsStayLockedDuringTheCountdownAfterALostLevelIsRestarted()
+        public void ButtonsStayLockedDuringTheCountdownAfterALostLevelIsRestarted()
         {
             Play(0);
             Do("wait 35");
@@ -163,7 +163,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_RightTapsMoveOnWrongOneFailsLastOneCooks()
+        public void RightTapsMoveOnWrongOneFailsLastOneCooks()
         {
             Play(0);
             var recipe = Recipe;
@@ -192,7 +192,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_WinShowsStarsSavesProgressAndRestartOrNextPlaysOn()
+        public void WinShowsStarsSavesProgressAndRestartOrNextPlaysOn()
         {
             Play(9);
             Win();
@@ -219,7 +219,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_TimerCountsDownAlertsAndAtZeroShowsTheLostPopup()
+        public void TimerCountsDownAlertsAndAtZeroShowsTheLostPopup()
         {
             Play(0);
             Cook();
@@ -240,7 +240,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_ContinueOnLostPlaysTheRewardedAdAndGivesTenSeconds()
+        public void ContinueOnLostPlaysTheRewardedAdAndGivesTenSeconds()
         {
             Open(0);
             Do("tap 1");
@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job9_CompletePopupShowsAnInterstitial()
+        public void CompletePopupShowsAnInterstitial()
         {
             Open(0);
             Do("tap 1");
@@ -269,7 +269,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_SoundOffSilencesTheGameSounds()
+        public void SoundOffSilencesTheGameSounds()
         {
             PlayerPrefs.SetInt("Sound", 0);
             Play(0);
@@ -281,7 +281,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_VibrationOffStopsTheVibrationOnAWrongTap()
+        public void VibrationOffStopsTheVibrationOnAWrongTap()
         {
             PlayerPrefs.SetInt("Vibro", 0);
             Play(0);
@@ -291,7 +291,6 @@ namespace Tests
             Assert.False(Printed("(the device vibrates)"));
         }
 
-        // Job 11
         [Fact]
         public void LevelEventsAreReportedOnceHoweverOftenTheMenuWasOpened()
         {
@@ -305,7 +304,7 @@ namespace Tests
             Assert.Single(Engine.Printed, l => l.Contains("LEVEL_NEW {VALUE=level3}"));
         }
 
-        // ---- the rules the play jobs rest on ----
+        // ---- the rules play rests on ----
 
         [Fact]
         public void GenerateLevel_AddsAnIngredientEachTenLevelsMakesLevelsAbove90HardAndKeepsEnoughPizzas()
